@@ -2,7 +2,6 @@
 using UnityEngine;
 
 Adunion4Unity ads = Adunion4Unity.Instance;
-Engine.Frame (0.02f);
 
 // a purchase, answered on the next frame
 AdPayCallback.Instance.SetCallback (id => Debug.Log ("+++ game: paid for " + id));

@@ -78,8 +78,8 @@ namespace UnityEngine
 				component.Run (method, message);
 		}
 
-		internal static List<Component> Active () {
-			return all.Where (o => o.activeSelf).SelectMany (o => o.components).ToList ();
+		internal static List<MonoBehaviour> Active () {
+			return all.Where (o => o.activeSelf).SelectMany (o => o.components).OfType<MonoBehaviour> ().ToList ();
 		}
 	}
 
@@ -233,8 +233,8 @@ namespace UnityEngine
 				var m = messages.Dequeue ();
 				GameObject.Find (m.objectName)?.SendMessage (m.method, m.message);
 			}
-			foreach (Component component in GameObject.Active ())
-				(component as MonoBehaviour)?.Tick ();
+			foreach (MonoBehaviour behaviour in GameObject.Active ())
+				behaviour.Tick ();
 			Input.touch = null;
 		}
 

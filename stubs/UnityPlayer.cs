@@ -15,7 +15,7 @@ namespace com.unity3d.player
 
 	public static class UnityPlayer
 	{
-		public static UnityPlayerActivity currentActivity = new UnityPlayerActivity ();
+		public static readonly UnityPlayerActivity currentActivity = new UnityPlayerActivity ();
 
 		public static void UnitySendMessage (string objectName, string method, string message) {
 			Engine.Send (objectName, method, message);
