@@ -7,14 +7,14 @@ using UnityEngine;
 public class Adunion4Unity
 {
 	// android绑定类名
-	private readonly string AdndroidAdPackageName = "com.sdkcallsep.UnityCallOnline";
+	private readonly string AndroidAdClassName = "com.sdkcallsep.UnityCallOnline";
 	private readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
 	private readonly string AndroidPayClassName = "paycom.paysepnew.PayCallOnline";
 	
 	private static Adunion4Unity mInstance = null;
 	private AndroidJavaClass mAndroidAdClass;
 	private AndroidJavaClass mAndroidPayClass;
-	private AndroidJavaObject mAdnroidGameObj;
+	private AndroidJavaObject mAndroidGameObj;
 //	特定的AndroidJavaObject 对象，这些对象是用来与Unity进行交互
 	private AndroidJavaObject mActivity = null;
 	private AndroidJavaObject mWindow = null;
@@ -48,7 +48,7 @@ public class Adunion4Unity
 	private void Init(){
 		if(null == mAndroidAdClass){
 			//绑定android代码java类名路径
-			mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+			mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
 		}
 		
 		if(null == mAndroidPayClass){
