@@ -181,8 +181,8 @@ public class Adunion4Unity
 		}
 	}
 
-	public bool OnBtnClick (GameObject temp){//处理广告按钮
-		string buttonName = temp.name;
+	public bool OnBtnClick (GameObject button){//处理广告按钮
+		string buttonName = button.name;
 		
 		Debug.Log ("+ _ + Click " + buttonName);
 		switch (buttonName) {
@@ -308,8 +308,8 @@ public class Adunion4Unity
 		}
 	}
 
-	public static bool SetWord1(string mText){
-		if (mText.Equals ("One Time Offer")) {
+	public static bool SetWord1(string text){
+		if (text.Equals ("One Time Offer")) {
 			return true;
 		}
 		return false;
